@@ -1,0 +1,16 @@
+/// <summary>
+/// One shared instance of T, created on first use.
+/// </summary>
+public class Singleton<T> where T : class, new() {
+
+	static T instance;
+
+	public static T Instance {
+		get {
+			if (instance == null) {
+				instance = new T ();
+			}
+			return instance;
+		}
+	}
+}

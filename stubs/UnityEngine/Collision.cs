@@ -1,0 +1,10 @@
+// Stand-in for Unity's Collision: the object that was hit.
+namespace UnityEngine {
+	public class Collision {
+		public Collision (GameObject gameObject) {
+			this.gameObject = gameObject;
+		}
+
+		public GameObject gameObject { get; private set; }
+	}
+}
