@@ -457,6 +457,9 @@ public class SubWayPlayerController : MonoBehaviour {
 	}
 
 	public void EnableGravityOfRagDoll(bool isEnable){
+		foreach (Rigidbody r in rb) {
+			r.useGravity = isEnable;
+		}
 	}
 
 	public void ShowGameOverEffects(){

@@ -59,10 +59,8 @@ public class Traffic_Handler : MonoBehaviour {
 	{
 		float off = getOffSet ();
 		for (int i = 0; i < objetcs_to_Creat; i++) {
-			GameObject ref_car = GetPooledObject ();
 			yield return new WaitForSeconds (time);
-			// The car is taken before the wait but only activated after it, so two coroutines
-			// running at once can receive the same inactive car.
+			GameObject ref_car = GetPooledObject ();
 			ref_car.transform.root.gameObject.SetActive(true);
 			if (ref_car.GetComponent<Traffic_AI> ().is_Available) {
 				ref_car.GetComponent<Traffic_AI> ().currentIndex = curren_Lane;
@@ -86,16 +84,16 @@ public class Traffic_Handler : MonoBehaviour {
 	{
 		float off = getOffSet ();
 		for (int i = 0; i < objetcs_to_Creat; i++) {
-			GameObject ref_car = GetPooledObject ();
 			yield return new WaitForSeconds (time);
+			GameObject ref_car = GetPooledObject ();
 			ref_car.transform.root.gameObject.SetActive (true);
 
 			if (ref_car.GetComponent<Traffic_AI> ().is_Available) {
 				ref_car.GetComponent<Traffic_AI> ().currentIndex = curren_Lane;
 				ref_car.GetComponent<Traffic_AI> ().current_Speed=10f;
-				// Later waves start 40 units behind the player's z, minus the offset, with gaps of
+				// Later waves start 40 units ahead of the player's z, minus the offset, with gaps of
 				// 10 to 19.
-				ref_car.transform.position = new Vector3(ref_car.transform.position.x,ref_car.transform.position.y,(ref_player.transform.position.z-40f)-off);
+				ref_car.transform.position = new Vector3(ref_car.transform.position.x,ref_car.transform.position.y,(ref_player.transform.position.z+40f)-off);
 				ref_car.GetComponent<Traffic_AI> ().ref_Car.transform.position = new Vector3 (ref_lanePOS [curren_Lane].transform.position.x, 0f,ref_car.transform.position.z);
 				ref_car.transform.GetComponent<Traffic_AI> ().canMove = true;
 				curren_Lane++;
@@ -148,9 +146,9 @@ public class Traffic_Handler : MonoBehaviour {
 	public float regen_val;
 	void Update () {
 		current_dist = ref_player.transform.position.z;
-		// previous minus current grows as the player's z decreases, so a new wave is started for
-		// each regen_val units moved toward negative z.
-		float dist = previous_dist - current_dist;
+		// current minus previous grows as the player runs toward positive z, so a new wave is
+		// started for each regen_val units run.
+		float dist = current_dist - previous_dist;
 		if (dist >= regen_val) {
 			previous_dist = current_dist;
 			dist = previous_dist - current_dist;

@@ -243,4 +243,14 @@ public class RunnerTests {
 		Assert.Equal ("FlyStart", scene.soundHandler.audioSource.clip.name);
 		Assert.True (scene.soundHandler.audioSource.isPlaying);
 	}
+
+	[Fact]
+	public void RagdollGravityTurnsOffAndOn () {
+		CountDown ();
+		Hit ("Hurdle");
+		player.EnableGravityOfRagDoll (false);
+		Assert.All (player.rb, r => Assert.False (r.useGravity));
+		player.EnableGravityOfRagDoll (true);
+		Assert.All (player.rb, r => Assert.True (r.useGravity));
+	}
 }

@@ -38,4 +38,38 @@ public class TrafficTests {
 		Assert.InRange (Ahead (cars [0]) - Ahead (cars [1]), 5f, 9.2f);
 		Assert.InRange (Ahead (cars [1]) - Ahead (cars [2]), 5f, 9.2f);
 	}
+
+	[Fact]
+	public void AWaveStartsAfterEachRegenValUnitsRunAheadOfTheRunner () {
+		EngineLoop.Run (6.8f);
+		Assert.Empty (Driving (10f));
+		EngineLoop.Run (0.8f);
+		Traffic_AI car = Assert.Single (Driving (10f));
+		Assert.InRange (Ahead (car), 38f - scene.traffic.offset, 40f - scene.traffic.offset);
+	}
+
+	[Fact]
+	public void TwoWavesRunningAtOnceGetCarsOfTheirOwn () {
+		EngineLoop.Run (0.1f);
+		scene.traffic.re_generate ();
+		scene.traffic.re_generate ();
+		EngineLoop.Run (1.6f);
+		Assert.Equal (6, Driving (10f).Length);
+	}
+
+	[Fact]
+	public void OvertakenCarsAreResetAndReusedAndAFullPoolGrows () {
+		EngineLoop.Run (6.9f);
+		Traffic_AI first = Pool () [0].GetComponent<Traffic_AI> ();
+		Assert.False (first.gameObject.activeSelf);
+		Assert.False (first.canMove);
+		Assert.True (first.is_Available);
+		EngineLoop.Run (0.7f);
+		Assert.Equal (first, Assert.Single (Driving (10f)));
+		scene = new GameScene ();
+		scene.traffic.pooledAmount = 2;
+		EngineLoop.Run (0.1f);
+		Assert.Equal (3, Pool ().Count);
+		Assert.Equal (3, Driving (5f).Length);
+	}
 }
