@@ -25,7 +25,7 @@ public class GameScene {
 		player.leftRightSpeed = 10f;
 		player.upDownPathChangeSpeed = 0.05f;
 		player.leftRightPathChangeSpeed = 0.05f;
-		player.fowardThrust = 0.3f;
+		player.fowardThrust = 15f;
 		player.countingTime = 3f;
 		player.jumpColliderCenterYValue = 1.3f;
 		player.jumpColliderSizeYValue = 1.2f;

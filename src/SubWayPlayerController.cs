@@ -514,7 +514,7 @@ public class SubWayPlayerController : MonoBehaviour {
 		// Upward speed rises toward 15 at 15 units per second, and the height is capped at 3.
 		upwardThrust = Mathf.MoveTowards (upwardThrust, 15f, 15f * Time.deltaTime);
 		transform.position = new Vector3 (transform.position.x, Mathf.MoveTowards(transform.position.y, 3f, Time.deltaTime * upwardThrust), transform.position.z);
-		transform.Translate (Vector3.forward * fowardThrust);
+		transform.Translate (Vector3.forward * fowardThrust * Time.deltaTime);
 		SetRotation ();
 		uiController.DecreaseStamina (true);
 	}

@@ -61,6 +61,9 @@ public class Traffic_Handler : MonoBehaviour {
 		for (int i = 0; i < objetcs_to_Creat; i++) {
 			yield return new WaitForSeconds (time);
 			GameObject ref_car = GetPooledObject ();
+			if (ref_car == null) {
+				continue;
+			}
 			ref_car.transform.root.gameObject.SetActive(true);
 			if (ref_car.GetComponent<Traffic_AI> ().is_Available) {
 				ref_car.GetComponent<Traffic_AI> ().currentIndex = curren_Lane;
@@ -86,6 +89,9 @@ public class Traffic_Handler : MonoBehaviour {
 		for (int i = 0; i < objetcs_to_Creat; i++) {
 			yield return new WaitForSeconds (time);
 			GameObject ref_car = GetPooledObject ();
+			if (ref_car == null) {
+				continue;
+			}
 			ref_car.transform.root.gameObject.SetActive (true);
 
 			if (ref_car.GetComponent<Traffic_AI> ().is_Available) {
@@ -109,7 +115,7 @@ public class Traffic_Handler : MonoBehaviour {
 
 	/// <summary>
 	/// Returns the first inactive pooled car. When the pool is full it adds a random prefab if
-	/// willGrow is set; otherwise it returns null, which the callers do not check.
+	/// willGrow is set; otherwise it returns null, and the callers skip that car.
 	/// </summary>
 	public GameObject GetPooledObject()
 	{

@@ -191,9 +191,11 @@ public class RunnerTests {
 	public void FlyingRisesTiltsAndDrainsThenDivesAndLandsBlinking () {
 		CountDown ();
 		float stamina = scene.uiController.staminaBar.fillAmount;
+		float z = position.z;
 		player.PlayerCurrentState (true);
 		EngineLoop.Run (1f);
 		Assert.Equal (3f, position.y);
+		Assert.Equal (z + player.fowardThrust, position.z, 3);
 		Assert.True (Animated ("isStartFly"));
 		Assert.Equal (35f, player.playerAnimator.transform.localRotation.eulerAngles.x, 3);
 		Assert.Equal (stamina - scene.uiController.flyingStaminaDrop, scene.uiController.staminaBar.fillAmount, 5);
