@@ -159,8 +159,8 @@ public class SubWayPlayerController : MonoBehaviour {
 		if (isChangePath) {
 			// The curve eases toward the random target at a fixed step per physics tick. It stays
 			// bent until OffChangePath clears isChangePath.
-			curvedWorld._V_CW_X_Bend_Size_GLOBAL = Mathf.MoveTowards (curvedWorld._V_CW_X_Bend_Size_GLOBAL, (float)xPathValue, upDownPathChangeSpeed);
-			curvedWorld._V_CW_Y_Bend_Size_GLOBAL = Mathf.MoveTowards (curvedWorld._V_CW_Y_Bend_Size_GLOBAL, (float)yPathValue, leftRightPathChangeSpeed);
+			curvedWorld._V_CW_X_Bend_Size_GLOBAL = Mathf.MoveTowards (curvedWorld._V_CW_X_Bend_Size_GLOBAL, xPathValue, upDownPathChangeSpeed);
+			curvedWorld._V_CW_Y_Bend_Size_GLOBAL = Mathf.MoveTowards (curvedWorld._V_CW_Y_Bend_Size_GLOBAL, yPathValue, leftRightPathChangeSpeed);
 		}
 		// Only one gesture is handled per tick, in this order of priority. A pending left or right
 		// move delays jump and slide.

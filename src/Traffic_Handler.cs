@@ -143,8 +143,7 @@ public class Traffic_Handler : MonoBehaviour {
 
 	float get_Distance(float position1,float position2)
 	{
-		float dist=position1 - position2;
-		return dist;
+		return position1 - position2;
 	}
 
 	float current_dist;
